@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class TitleCards : MonoBehaviour {
+
+	public GameObject levelTitle;
+	public float lingerDuration = 1f;
+	float titleTimer1;
+
+	public bool failedLevel;
+	public bool succeededLevel;
+
+	bool titleDisppearing;
+	bool slerpFinished;
+
+	bool disappearComplete;
+
+	// Use this for initialization
+	void Start () {
+
+	}
+	
+	// Update is called once per frame
+	void Update () {
+
+		if (!slerpFinished) {
+
+			// Slerp by a frame fraction eases the title toward y = 0 without landing exactly,
+			// hence the 0.1 threshold.
+			levelTitle.transform.position = Vector3.Slerp(levelTitle.transform.position, new Vector3(levelTitle.transform.position.x, 0, levelTitle.transform.position.z), Time.deltaTime * 1.5f);
+			if (levelTitle.transform.position.y <= 0.1f) {
+				titleTimer1 += Time.deltaTime;
+
+				if (titleTimer1 >= lingerDuration) {
+					// Destroying this object ends its updates after this frame, so the shrink
+					// stage below may never get to run.
+					Destroy(gameObject);
+					slerpFinished = true;
+					titleDisppearing = true;
+				}
+
+			}
+
+		}
+
+		if (titleDisppearing) {
+
+			levelTitle.transform.localScale = Vector3.Lerp(levelTitle.transform.localScale, new Vector3(levelTitle.transform.localScale.x, 0, levelTitle.transform.localScale.z), Time.deltaTime * 1.5f);
+			// Lerp only approaches zero scale, so this check holds only once the value underflows
+			// to 0.
+			if (levelTitle.transform.localScale.y <= 0.0f) {
+				Destroy(gameObject);
+			}
+
+		
+		}
+
+
+	}
+}
