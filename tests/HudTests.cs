@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class HudTests {
+
+	[Fact]
+	public void Hud_follows_the_game_and_the_keys_and_the_title_slides_in() {
+		GameMaster master = Play.Level(1, AudioClip.Create("long", 44100 * 90, 1, 44100, false));
+		Transform title = GameObject.Find("Title").transform;
+		Assert.Equal("1 : 29", Play.Text("MusicTimer"));
+		float y = title.position.y;
+		Play.Wait(0.5f);
+		Assert.InRange(title.position.y, 0.2f, y - 1);
+
+		Play.Wait(2.6f);
+		Assert.Equal("49", Play.Text("MuteCooldown"));
+		Assert.Equal("69", Play.Text("BoostCooldown"));
+		Assert.Equal("99", Play.Text("AmpCooldown"));
+		Assert.True(Play.Shown("MuteLocked") && Play.Shown("BoostLocked") && Play.Shown("AmpLocked"));
+		Assert.False(Play.Shown("MuteButton") || Play.Shown("BoostButton") || Play.Shown("AmpButton"));
+		Play.Wait(10.5f);
+		Assert.Equal("39", Play.Text("MuteCooldown"));
+		Assert.Equal("1 : 16", Play.Text("MusicTimer"));
+
+		Slider bar = Play.Get<Slider>("PowerBar");
+		Image fill = Play.Get<Image>("PowerBarFill");
+		SliderScript colours = Play.Get<SliderScript>("HUD");
+		Assert.Equal(master.power, bar.value);
+		Assert.Equal(colours.lowPowerColor, fill.color);
+		master.power = 50;
+		Play.Wait(0.05f);
+		Assert.Equal(colours.mediumPowerColor, fill.color);
+		master.power = 90;
+		Play.Wait(0.05f);
+		Assert.Equal(colours.highPowerColor, fill.color);
+
+		int lost = master.lostVillagers, captured = master.capturedVillagers;
+		master.deadVillager = true;
+		master.capturedVillager = true;
+		Play.Wait(0.05f);
+		Assert.Equal(lost + 1 + " lost", Play.Text("Lost"));
+		Assert.Equal(captured + 1 + " captured", Play.Text("Captured"));
+
+		ButtonScript buttons = Play.Get<ButtonScript>("ScoreBox");
+		foreach (var (key, button, pressed, released) in new[] {
+			(KeyCode.E, buttons.Ebutton, buttons.newColorE, buttons.oldColorE),
+			(KeyCode.R, buttons.Rbutton, buttons.newColorR, buttons.oldColorR) }) {
+			Play.Key(key, true);
+			Assert.Equal(pressed, button.colors.normalColor);
+			Play.Key(key, false);
+			Assert.Equal(released, button.colors.normalColor);
+		}
+		Program.Command("key UpArrow");
+		Assert.Equal("Score: 1/80", Play.Text("Score"));
+		Program.Command("key A");
+		Assert.Same(buttons.mediumMeter, buttons.myImageComponent.sprite);
+		Program.Command("key S");
+		Assert.Same(buttons.lowMeter, buttons.myImageComponent.sprite);
+		Program.Command("key Space");
+		Assert.Equal("Sketch menu", Play.Text("SketchMenu"));
+		Program.Command("key Space");
+		Assert.False(Play.Shown("SketchMenu"));
+		Program.Command("key Escape");
+		Assert.True(Engine.quit);
+	}
+}
