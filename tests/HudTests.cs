@@ -53,6 +53,10 @@ public class HudTests {
 		}
 		Program.Command("key UpArrow");
 		Assert.Equal("Score: 1/80", Play.Text("Score"));
+		GameObject villager = Play.Spawn("Villager5", new Vector3(430, 40, 430));
+		Play.Wait(0.2f);
+		Assert.Equal("Score: 2/80", Play.Text("Score"));
+		Assert.False(villager.activeSelf);
 		Program.Command("key A");
 		Assert.Same(buttons.mediumMeter, buttons.myImageComponent.sprite);
 		Program.Command("key S");
