@@ -117,5 +117,6 @@ public class ButtonScript : MonoBehaviour {
 
 	public void SetImage1()
 	{
+		myImageComponent.sprite = fullMeter;
 	}
 }

@@ -192,7 +192,7 @@ public class GameMaster : MonoBehaviour {
 				break;
 			case 2:
 				spawnX = Random.Range(128, 384);
-				spawnZ = Random.Range(192, 384);
+				spawnZ = Random.Range(320, 384);
 				targetX = Random.Range(-2, 514);
 				targetZ = Random.Range(514, 524);
 				break;

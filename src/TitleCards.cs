@@ -31,9 +31,6 @@ public class TitleCards : MonoBehaviour {
 				titleTimer1 += Time.deltaTime;
 
 				if (titleTimer1 >= lingerDuration) {
-					// Destroying this object ends its updates after this frame, so the shrink
-					// stage below may never get to run.
-					Destroy(gameObject);
 					slerpFinished = true;
 					titleDisppearing = true;
 				}

@@ -117,6 +117,7 @@ public class MenuAndLevelTests {
 				Assert.Equal(300, p.y, 3);
 				Assert.InRange(p.x, 128, 384);
 				Assert.InRange(p.z, 128, 384);
+				Assert.True(t.x < -2 ? p.x <= 192 : t.x > 514 ? p.x >= 320 : t.z > 514 ? p.z >= 320 : p.z <= 192);
 			}
 			int tick = master.power - power + 10 * (master.lostVillagers - lost) - 10 * (master.capturedVillagers - captured);
 			if (master.power > 0 && tick != 0) {
