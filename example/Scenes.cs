@@ -45,7 +45,7 @@ public static class Scenes {
 		return texture;
 	}
 
-	public static Texture2D Flat(int width, int height, Color color) {
+	static Texture2D Flat(int width, int height, Color color) {
 		var texture = new Texture2D(width, height);
 		for (int x = 0; x < width; x++) {
 			for (int y = 0; y < height; y++) texture.SetPixel(x, y, color);

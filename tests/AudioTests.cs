@@ -71,6 +71,7 @@ public class AudioTests {
 		Assert.Equal("Mute Bomb on cooldown - 0.1", Press("Q")[..27]);
 		Assert.False(master.muted || beat.mute);
 		Until(50.1f);
+		Assert.True(Play.Shown("MuteButton") && !Play.Shown("MuteLocked"));
 		Assert.Equal("Mute Bomb activated.", Press("Q"));
 		Assert.True(beat.mute && lowPass.enabled);
 		Assert.InRange(lowPass.cutoffFrequency, 300, 10000);
