@@ -14,7 +14,7 @@ public static class Scenes {
 
 	public static AudioClip music = AudioClip.Create("silence", 44100 * 60, 1, 44100, false);
 	public static Texture2D depthMap = Flat(512, 512, new Color(0.5f, 0.5f, 0.5f));
-	public static Texture2D colorMap = Flat(512, 512, new Color(0.5f, 0.5f, 0.5f));
+	public static Texture2D colorMap = depthMap;
 
 	static bool registered;
 
@@ -108,8 +108,8 @@ public static class Scenes {
 		return go;
 	}
 
-	static Text Label(string name, string text, bool active = true, GameObject parent = null) {
-		GameObject go = Make(name, Vector3.zero, parent);
+	static Text Label(string name, string text, bool active = true) {
+		GameObject go = Make(name);
 		go.SetActive(active);
 		Text label = go.AddComponent<Text>();
 		label.text = text;

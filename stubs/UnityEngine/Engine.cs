@@ -18,7 +18,7 @@ public static class Engine {
 	static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
 	static readonly List<Object> doomed = new List<Object>();
 	static readonly List<Routine> routines = new List<Routine>();
-	static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+	static readonly Dictionary<(Type, string), (MethodInfo method, bool takesArgument)> messages = new Dictionary<(Type, string), (MethodInfo, bool)>();
 	static int frameCount;
 	static float fixedTime;
 	static object pendingScene;
@@ -81,7 +81,7 @@ public static class Engine {
 		foreach (Object o in doomed) {
 			if (o is GameObject go) {
 				go.transform.Attach(null);
-				Remove(go);
+				Unlist(go, true);
 			}
 			else if (o is Component c) {
 				c.gameObject.components.Remove(c);
@@ -110,14 +110,11 @@ public static class Engine {
 	/// <summary>Calls a message method, private ones too, looked up by name once per type.</summary>
 	internal static void Send(MonoBehaviour mb, string message, object argument = null) {
 		Type type = mb.GetType();
-		if (!messages.TryGetValue((type, message), out MethodInfo method)) {
-			method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			messages[(type, message)] = method;
+		if (!messages.TryGetValue((type, message), out var found)) {
+			MethodInfo m = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			found = messages[(type, message)] = (m, m != null && m.GetParameters().Length > 0);
 		}
-		if (method != null) {
-			object[] args = method.GetParameters().Length == 0 ? null : new[] { argument };
-			method.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
-		}
+		found.method?.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, found.takesArgument ? new[] { argument } : null, null);
 	}
 
 	/// <summary>Sends a message to every script on the object, enabled or not, as Unity does for physics.</summary>
@@ -154,15 +151,11 @@ public static class Engine {
 
 	internal static void Destroy(Object obj) => doomed.Add(obj);
 
-	static void Remove(GameObject go) {
-		go.destroyed = true;
+	/// <summary>Takes the object and its children out of the scene, destroyed or kept as a prefab.</summary>
+	internal static void Unlist(GameObject go, bool destroy) {
+		go.destroyed = destroy;
 		objects.Remove(go);
-		foreach (Transform child in go.transform.children) Remove(child.gameObject);
-	}
-
-	internal static void Unlist(GameObject go) {
-		objects.Remove(go);
-		foreach (Transform child in go.transform.children) Unlist(child.gameObject);
+		foreach (Transform child in go.transform.children) Unlist(child.gameObject, destroy);
 	}
 
 	internal static AsyncOperation Request(object scene, bool async) {

@@ -211,7 +211,7 @@ public static class Resources {
 
 	/// <summary>For the host: takes a built object out of the scene and keeps it as the prefab of that name.</summary>
 	public static void Register(string name, GameObject prefab) {
-		Engine.Unlist(prefab);
+		Engine.Unlist(prefab, false);
 		prefabs[name] = prefab;
 	}
 
