@@ -2,6 +2,7 @@ using System;
 using Object = UnityEngine.Object;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -35,19 +36,20 @@ public static class Program {
 	public static void Command(string line) {
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+		// A command without its numbers, or with a word in their place, gets the usage line.
+		bool Numbers(int count) => words.Length > count && words.Skip(1).Take(count).All(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
 		switch (words.Length == 0 ? "" : words[0]) {
-			case "wait":
+			case "wait" when Numbers(1):
 				Frames((int)Math.Round(Number(1) / frameTime));
 				PrintScreen(Console.Out);
 				break;
-			case "key":
-				var key = Enum.Parse<KeyCode>(words[1], true);
+			case "key" when words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key):
 				Input.SetKey(key, true);
 				Frames(1);
 				Input.SetKey(key, false);
 				Frames(1);
 				break;
-			case "drag":
+			case "drag" when Numbers(4):
 				var from = new Vector3(Number(1), Number(2), 0);
 				var to = new Vector3(Number(3), Number(4), 0);
 				Input.SetMouseButton(true);
@@ -58,7 +60,7 @@ public static class Program {
 				Input.SetMouseButton(false);
 				Frames(1);
 				break;
-			case "level" when Menu() != null:
+			case "level" when Numbers(1) && Menu() != null:
 				Menu().LoadLevel((int)Number(1));
 				break;
 			case "quit" when Menu() != null:

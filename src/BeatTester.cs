@@ -63,12 +63,10 @@ public class BeatTester : MonoBehaviour {
 
 					if (framePeaks[f] <= 1.8f) { framePeaks[f] += 1.8f; }
 
-					// Bounds on the outer side are tighter than Count, so the last few rings never
-					// receive spill from a neighbour.
-					if (f + 1 < framePeaks.Count - 1 && framePeaks[f + 1] <= 1.6f) { framePeaks[f + 1] += 1.6f; }
-					if (f + 2 < framePeaks.Count - 2 && framePeaks[f + 2] <= 1f) { framePeaks[f + 2] += 1f; }
-					if (f + 3 < framePeaks.Count - 3 && framePeaks[f + 3] <= 0.6f) { framePeaks[f + 3] += 0.6f; }
-					if (f + 4 < framePeaks.Count - 4 && framePeaks[f + 4] <= 0.2f) { framePeaks[f + 4] += 0.2f; }
+					if (f + 1 < framePeaks.Count && framePeaks[f + 1] <= 1.6f) { framePeaks[f + 1] += 1.6f; }
+					if (f + 2 < framePeaks.Count && framePeaks[f + 2] <= 1f) { framePeaks[f + 2] += 1f; }
+					if (f + 3 < framePeaks.Count && framePeaks[f + 3] <= 0.6f) { framePeaks[f + 3] += 0.6f; }
+					if (f + 4 < framePeaks.Count && framePeaks[f + 4] <= 0.2f) { framePeaks[f + 4] += 0.2f; }
 				}
 			}
 		}
@@ -130,7 +128,7 @@ public class BeatTester : MonoBehaviour {
 		for (int e = 0; e < energyPulses.Count; e++) {
 			// Removing at e shifts the next item into slot e, which this pass then skips; it is
 			// caught on a later frame.
-			if (energyPulses[e] + 30 < Time.time -energyPulses[e]) {
+			if (energyPulses[e] + 30 < Time.time) {
 				energyPulses.RemoveAt(e);
 			}
 		}

@@ -440,11 +440,11 @@ public class GameMaster : MonoBehaviour {
 			actualAudio.GetComponent<AudioLowPassFilter>().cutoffFrequency = 10000;
 			actualAudio.GetComponent<AudioSource>().volume = 1;
 			actualAudio.GetComponent<AudioLowPassFilter>().enabled = false;
-			raiseVolumeTimer = 0.5f;
+			raiseVolumeTimer = 0f;
 		}
 		else {
-			actualAudio.GetComponent<AudioLowPassFilter>().cutoffFrequency = 10000 - ((dropVolumeTimer / easeDuration) * 9700);
-			actualAudio.GetComponent<AudioSource>().volume = 1f - ((dropVolumeTimer / easeDuration) * 0.7f);
+			actualAudio.GetComponent<AudioLowPassFilter>().cutoffFrequency = 300 + ((raiseVolumeTimer / easeDuration) * 9700);
+			actualAudio.GetComponent<AudioSource>().volume = 0.3f + ((raiseVolumeTimer / easeDuration) * 0.7f);
 		}
 	}
 }

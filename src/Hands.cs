@@ -56,7 +56,7 @@ public class Hands : MonoBehaviour
 
         }
 
-        else{
+        else if (!fadingIn){
 
         	destroyTimer += Time.deltaTime;
 

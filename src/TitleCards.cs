@@ -42,9 +42,8 @@ public class TitleCards : MonoBehaviour {
 		if (titleDisppearing) {
 
 			levelTitle.transform.localScale = Vector3.Lerp(levelTitle.transform.localScale, new Vector3(levelTitle.transform.localScale.x, 0, levelTitle.transform.localScale.z), Time.deltaTime * 1.5f);
-			// Lerp only approaches zero scale, so this check holds only once the value underflows
-			// to 0.
-			if (levelTitle.transform.localScale.y <= 0.0f) {
+			// Lerp only approaches zero scale, hence the 0.01 threshold.
+			if (levelTitle.transform.localScale.y <= 0.01f) {
 				Destroy(gameObject);
 			}
 

@@ -173,7 +173,7 @@ public class Villager : MonoBehaviour
     	// Regular falling 
     	else{
 
-    		rb.AddForce(Vector3.down * 10);
+    		rb.AddForce(Vector3.down * 10 * Time.deltaTime / Time.fixedDeltaTime);
     	}
     }
 
