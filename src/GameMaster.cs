@@ -217,29 +217,29 @@ public class GameMaster : MonoBehaviour {
 		int variant = Random.Range(1, 8);
 		switch (variant) {
 			case 1:
-				spawned = (GameObject)Instantiate(Resources.Load("Villager1", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
+				spawned = Instantiate(Resources.Load("Villager1", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
 				break;
 			case 2:
-				spawned = (GameObject)Instantiate(Resources.Load("Villager2", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
+				spawned = Instantiate(Resources.Load("Villager2", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
 				break;
 			case 3:
-				spawned = (GameObject)Instantiate(Resources.Load("Villager3", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
+				spawned = Instantiate(Resources.Load("Villager3", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
 				break;
 			case 4:
-				spawned = (GameObject)Instantiate(Resources.Load("Villager4", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
+				spawned = Instantiate(Resources.Load("Villager4", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
 				break;
 			case 5:
-				spawned = (GameObject)Instantiate(Resources.Load("Villager5", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
+				spawned = Instantiate(Resources.Load("Villager5", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
 				break;
 			case 6:
-				spawned = (GameObject)Instantiate(Resources.Load("Villager6", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
+				spawned = Instantiate(Resources.Load("Villager6", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
 				break;
 			case 7:
-				spawned = (GameObject)Instantiate(Resources.Load("Villager7", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
+				spawned = Instantiate(Resources.Load("Villager7", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
 				break;
 
 			default:
-				spawned = (GameObject)Instantiate(Resources.Load("Villager1", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
+				spawned = Instantiate(Resources.Load("Villager1", typeof(GameObject)) as GameObject, spawnLocation, Quaternion.identity);
 				break;
 		}
 

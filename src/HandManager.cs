@@ -57,7 +57,7 @@ public class HandManager : MonoBehaviour {
 	void SpawnPusher() {
 		// Drags of 10 units or less are ignored so a simple click doesn't spawn a pusher.
 		if ((endPoint - startPoint).magnitude > 10) {
-			GameObject spawned = (GameObject)Instantiate(Resources.Load("Pusher", typeof(GameObject)) as GameObject, startPoint, Quaternion.identity);
+			GameObject spawned = Instantiate(Resources.Load("Pusher", typeof(GameObject)) as GameObject, startPoint, Quaternion.identity);
 			spawned.GetComponent<Hands>().startPoint = startPoint;
 			spawned.GetComponent<Hands>().endPoint = endPoint;
 		}

@@ -195,25 +195,25 @@ public class Villager : MonoBehaviour
     		case 1:
     			// The burst spawns 6 units above the villager. Destroy takes effect at the end of
     			// the frame.
-    			GameObject newObject = Instantiate(Resources.Load("ExploderRed", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 90f, 0f));
+    			Instantiate(Resources.Load("ExploderRed", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 90f, 0f));
     			Destroy(gameObject);
     			break;
     
     			// Left 
     		case 2:
-    			GameObject newObject2 = Instantiate(Resources.Load("ExploderRed", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 180f, 0f));
+    			Instantiate(Resources.Load("ExploderRed", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 180f, 0f));
     			Destroy(gameObject);
     			break;
     
     			// Bottom 
     		case 3:
-    			GameObject newObject3 = Instantiate(Resources.Load("ExploderRed", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 270f, 0f));
+    			Instantiate(Resources.Load("ExploderRed", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 270f, 0f));
     			Destroy(gameObject);
     			break;
     
     			// Right
     		case 4:
-    			GameObject newObject4 = Instantiate(Resources.Load("ExploderRed", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 0f, 0f));
+    			Instantiate(Resources.Load("ExploderRed", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 0f, 0f));
     			Destroy(gameObject);
     			break;
     		}
@@ -224,7 +224,7 @@ public class Villager : MonoBehaviour
     
     		game.GetComponent<GameMaster>().capturedVillager = true;
     
-    		GameObject newObject5 = Instantiate(Resources.Load("ExploderGreen", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 0f, 0f));
+    		Instantiate(Resources.Load("ExploderGreen", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, transform.position.y + 6, transform.position.z), Quaternion.Euler(0f, 0f, 0f));
     		Destroy(gameObject);
     	}
     }
