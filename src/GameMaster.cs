@@ -416,12 +416,12 @@ public class GameMaster : MonoBehaviour {
 
 		dropVolumeTimer -= Time.deltaTime;
 
-		// The timer is reset to 0.5 so the next Mute Bomb can run the same ramp.
+		// The timer is reset to easeDuration so the next Mute Bomb can run the same ramp.
 		if (dropVolumeTimer < 0) {
 			droppingVolume = false;
 			actualAudio.GetComponent<AudioLowPassFilter>().cutoffFrequency = 300;
 			actualAudio.GetComponent<AudioSource>().volume = 0.3f;
-			dropVolumeTimer = 0.5f;
+			dropVolumeTimer = easeDuration;
 		}
 		else {
 			actualAudio.GetComponent<AudioLowPassFilter>().cutoffFrequency = 300 + ((dropVolumeTimer / easeDuration) * 9700);

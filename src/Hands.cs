@@ -60,8 +60,8 @@ public class Hands : MonoBehaviour
 
         	destroyTimer += Time.deltaTime;
 
-        	// This matches the 0.5 s fade-out, so the object is removed once it is fully faded.
-        	if (destroyTimer >= 0.5f){
+        	// This matches the fade-out, so the object is removed once it is fully faded.
+        	if (destroyTimer >= fadeDuration){
 
         		Destroy(this.gameObject);
         	}
@@ -135,14 +135,14 @@ public class Hands : MonoBehaviour
 
     		fadingOut = false;
 
-    		fadeOutTimer = 0.5f;
+    		fadeOutTimer = fadeDuration;
     	}
 
     	else{
 
     		Color c = pushMesh.GetComponent<Renderer>().material.color;
 
-    		// The timer counts down from 0.5 against the 0.5 duration, so alpha runs from 1 to 0.
+    		// The timer counts down from fadeDuration, so alpha runs from 1 to 0.
     		c.a = fadeOutTimer / fadeDuration;
 
     		pushMesh.GetComponent<Renderer>().material.color = c;
