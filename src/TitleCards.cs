@@ -4,12 +4,12 @@ public class TitleCards : MonoBehaviour {
 
 	public GameObject levelTitle;
 	public float lingerDuration = 1f;
-	float titleTimer1;
+	float lingerTimer;
 
 	public bool failedLevel;
 	public bool succeededLevel;
 
-	bool titleDisppearing;
+	bool titleDisappearing;
 	bool slerpFinished;
 
 	bool disappearComplete;
@@ -28,18 +28,18 @@ public class TitleCards : MonoBehaviour {
 			// hence the 0.1 threshold.
 			levelTitle.transform.position = Vector3.Slerp(levelTitle.transform.position, new Vector3(levelTitle.transform.position.x, 0, levelTitle.transform.position.z), Time.deltaTime * 1.5f);
 			if (levelTitle.transform.position.y <= 0.1f) {
-				titleTimer1 += Time.deltaTime;
+				lingerTimer += Time.deltaTime;
 
-				if (titleTimer1 >= lingerDuration) {
+				if (lingerTimer >= lingerDuration) {
 					slerpFinished = true;
-					titleDisppearing = true;
+					titleDisappearing = true;
 				}
 
 			}
 
 		}
 
-		if (titleDisppearing) {
+		if (titleDisappearing) {
 
 			levelTitle.transform.localScale = Vector3.Lerp(levelTitle.transform.localScale, new Vector3(levelTitle.transform.localScale.x, 0, levelTitle.transform.localScale.z), Time.deltaTime * 1.5f);
 			// Lerp only approaches zero scale, hence the 0.01 threshold.
